@@ -83,9 +83,10 @@ namespace PhotoSurveyor.Tests
             File.WriteAllText(Path.Combine(source, "notes.txt"), "not a photo");
             // A stand-in for explorer.exe that records the folder it is asked to open.
             string bin = Directory.CreateDirectory(Path.Combine(root, "bin")).FullName;
+            string explorer = Path.Combine(bin, TextResources.GetString68());
             string opened = Path.Combine(root, "opened");
-            File.WriteAllText(Path.Combine(bin, "explorer.exe"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "explorer.exe")).WaitForExit();
+            File.WriteAllText(explorer, "#!/bin/sh\necho \"$1\" > " + opened + ".part && mv " + opened + ".part " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + explorer).WaitForExit();
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
             try
@@ -101,8 +102,9 @@ namespace PhotoSurveyor.Tests
                 Environment.SetEnvironmentVariable("PATH", path);
             }
 
-            Assert.Equal(new[] { "plain.jpg", "turned.jpg" }, Directory.GetFiles(target).Select(Path.GetFileName).OrderBy(n => n));
-            using (var turned = new MagickImage(Path.Combine(target, "turned.jpg")))
+            string[] outputs = { "plain" + TextResources.GetString71(), "turned" + TextResources.GetString71() };
+            Assert.Equal(outputs, Directory.GetFiles(target).Select(Path.GetFileName).OrderBy(n => n));
+            using (var turned = new MagickImage(Path.Combine(target, outputs[1])))
             {
                 Assert.Equal(MagickFormat.Jpeg, turned.Format);
                 Assert.Equal((20u, 40u), (turned.Width, turned.Height));
