@@ -170,6 +170,7 @@ namespace Dialogs
             try
             {
                 int processed = 0;
+                System.Exception failure = null; // 最後一張轉換失敗的錯誤
                 foreach (var imageFile in imageFiles)
                 {
                     // 讓 GUI 保持回應，以便處理取消按鈕
@@ -187,9 +188,9 @@ namespace Dialogs
                         break;
                     }
 
-                    // A failed conversion is swallowed inside ConvertImage, so the progress bar
-                    // still advances for it.
-                    ConvertImage(imageFile, targetFolder);
+                    // A failed conversion is skipped so the rest still runs, and the progress bar
+                    // still advances for it. Its error is kept for the end of the run.
+                    failure = ConvertImage(imageFile, targetFolder) ?? failure;
                     // The bar is updated only after the file is written, so it shows completed
                     // files rather than started ones.
                     progressBar.Value = processed;
@@ -198,6 +199,11 @@ namespace Dialogs
                 // delete the files already written.
                 if (cancellationSource.Token.IsCancellationRequested) // STATUS finalization
                 { progressBar.Value = 0; statusLabel.Text = TextResources.GetString64(); MessageBox.Show(TextResources.GetString65(), TextResources.GetString66()); }
+                else if (failure != null) // 有圖片轉換失敗時顯示錯誤，不顯示完成訊息
+                {
+                    MessageBox.Show(TextResources.GetString69() + failure.Message,
+                                    TextResources.GetString11(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
                 else
                 {
                     if (MessageBox.Show(TextResources.GetString67(),
@@ -244,8 +250,9 @@ namespace Dialogs
         // 使用 Magick.NET 將單張圖片轉存為 JPEG
         // - 品質固定為 85
         // - 輸出檔名加上固定後綴
+        // - 失敗時回傳其錯誤，成功時回傳 null
         // =========================================================
-        private void ConvertImage(string sourceFile, string targetFolder)
+        private System.Exception ConvertImage(string sourceFile, string targetFolder)
         {
             try
             {
@@ -262,15 +269,21 @@ namespace Dialogs
                     image.Quality = 85; // 輸出品質 85
 
                     // The name keeps the source stem and appends a fixed suffix from resources.
-                    // Any existing file with that name is overwritten by Write.
+                    // A name already written in this run (a.jpg and a.jpeg share a stem) is
+                    // numbered like the default target folder, so no output is overwritten.
                     string outputName = Path.GetFileNameWithoutExtension(sourceFile) + TextResources.GetString71(); // 檔名後自動加上後綴
                     string outputPath = Path.Combine(targetFolder, outputName);
+                    for (int suffix = 2; System.IO.File.Exists(outputPath); suffix++)
+                    {
+                        outputPath = Path.Combine(targetFolder, Path.GetFileNameWithoutExtension(sourceFile) + TextResources.GetString47() + suffix.ToString() + TextResources.GetString71());
+                    }
                     image.Write(outputPath);
                 }
+                return null;
             }
-            catch (System.Exception) // 單張圖片失敗時略過，不中斷整批作業
+            catch (System.Exception ex) // 單張圖片失敗時略過，不中斷整批作業
             {
-                return;
+                return ex;
             }
         }
 

@@ -91,27 +91,33 @@ namespace PhotoSurveyor.Tests
             Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
             try
             {
-                var captions = Start(DialogResult.Yes, DialogResult.Yes);
+                // The broken file is skipped, and the run ends in the error message.
+                var captions = Start(DialogResult.Yes);
 
-                Assert.Equal(new[] { TextResources.GetString52(), TextResources.GetString7() }, captions);
+                Assert.Equal(new[] { TextResources.GetString52(), TextResources.GetString11() }, captions);
+                string[] outputs = { "plain" + TextResources.GetString71(), "turned" + TextResources.GetString71() };
+                Assert.Equal(outputs, Directory.GetFiles(target).Select(Path.GetFileName).OrderBy(n => n));
+                using (var turned = new MagickImage(Path.Combine(target, outputs[1])))
+                {
+                    Assert.Equal(MagickFormat.Jpeg, turned.Format);
+                    Assert.Equal((20u, 40u), (turned.Width, turned.Height));
+                    Assert.Equal(OrientationType.TopLeft, turned.Orientation);
+                }
+                ProgressBar progressBar = Ui.Field<ProgressBar>(form, "progressBar");
+                Assert.Equal((3, 3), (progressBar.Value, progressBar.Maximum));
+
+                File.Delete(Path.Combine(source, "broken.jpg"));
+                captions = Start(DialogResult.Yes, DialogResult.Yes);
+
+                Assert.Equal(new[] { TextResources.GetString56(), TextResources.GetString7() }, captions);
                 for (int i = 0; i < 50 && !File.Exists(opened); i++) Thread.Sleep(100);
                 Assert.Equal(target, File.ReadAllText(opened).Trim());
+                Assert.Equal(outputs, Directory.GetFiles(target).Select(Path.GetFileName).OrderBy(n => n));
             }
             finally
             {
                 Environment.SetEnvironmentVariable("PATH", path);
             }
-
-            string[] outputs = { "plain" + TextResources.GetString71(), "turned" + TextResources.GetString71() };
-            Assert.Equal(outputs, Directory.GetFiles(target).Select(Path.GetFileName).OrderBy(n => n));
-            using (var turned = new MagickImage(Path.Combine(target, outputs[1])))
-            {
-                Assert.Equal(MagickFormat.Jpeg, turned.Format);
-                Assert.Equal((20u, 40u), (turned.Width, turned.Height));
-                Assert.Equal(OrientationType.TopLeft, turned.Orientation);
-            }
-            ProgressBar progressBar = Ui.Field<ProgressBar>(form, "progressBar");
-            Assert.Equal((3, 3), (progressBar.Value, progressBar.Maximum));
         }
 
         [Theory]
