@@ -345,7 +345,7 @@ namespace Dialogs
         private void SourceTextBox_Leave(object sender, EventArgs e)
         {
             // 如果失去焦點是因為「使用者點擊了關閉按鈕」 直接放棄自動更新，讓按鈕執行關閉
-            if (base.ActiveControl == closeButton)
+            if (ActiveControl == closeButton)
             {
                 return;
             }
